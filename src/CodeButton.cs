@@ -6,6 +6,10 @@ public class CodeButton : MonoBehaviour {
 	private ObjectSequencePlayer m_seqPlayer;
 	private int m_codeIndex = 0;
 	public float objScale = 1f;
+	// Scales how fast Show and Hide run.
+	public float animSpeed = 1f;
+	// This button's symbol of the code.
+	public int passwordValue = 1;
 	private float m_transitionValue = 1f, m_transitionVel, m_transitionTime = 0.25f;
 	private bool m_isTransitioning, m_destroyOnComplete;
 	
@@ -24,12 +28,12 @@ public class CodeButton : MonoBehaviour {
 			return;
 		
 		// Each click plays one 11-frame step, e.g. index 3 plays 33 to 44. Index 7 replays 11 to
-		// 21, reads as 1 in codeValue, then the cycle resumes at 2.
+		// 22 like index 1, since 77 shows symbol 1 as 11 does, then the cycle resumes at 2.
 		m_seqPlayer.startingFrame = m_codeIndex == 7 ? 11 : m_codeIndex*11;
 		
 		m_codeIndex++;
 		
-		m_seqPlayer.endingFrame = m_codeIndex == 8 ? 21 : m_codeIndex*11;
+		m_seqPlayer.endingFrame = m_codeIndex == 8 ? 22 : m_codeIndex*11;
 
 		if(m_codeIndex == 8) {
 			m_codeIndex = 2;
@@ -42,7 +46,7 @@ public class CodeButton : MonoBehaviour {
 		// m_t is checked because the object may already be destroyed.
 		if(m_isTransitioning && m_t)
 		{
-			m_t.localScale = Vector3.one * Mathf.SmoothDamp(m_t.localScale.x, m_transitionValue, ref m_transitionVel, m_transitionTime);
+			m_t.localScale = Vector3.one * Mathf.SmoothDamp(m_t.localScale.x, m_transitionValue, ref m_transitionVel, m_transitionTime / animSpeed);
 		
 			// Snaps off within 0.01 of the target. Destroy happens only after the shrink finishes.
 			if(Mathf.Abs(m_t.localScale.x-m_transitionValue) < 0.01f) {
@@ -85,6 +89,20 @@ public class CodeButton : MonoBehaviour {
 		StartCoroutine(m_seqPlayer.Play());
 	}
 
+	public CodeInteraction parentInteraction
+	{
+		set {
+			m_parentInteraction = value;
+		}
+	}
+	
+	public bool passwordComplete
+	{
+		get {
+			return codeValue == passwordValue;
+		}
+	}
+	
 	public int codeValue
 	{
 		get {

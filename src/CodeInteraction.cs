@@ -13,14 +13,14 @@ public class CodeInteraction : InteractionBase {
 	public float buttonSpacing = 2f;
 	
 	[HideInInspector]
-	public WaveCodeButton currentButton;
+	public CodeButton currentButton;
 	
-	private List<WaveCodeButton> m_codeButtons;
+	private List<CodeButton> m_codeButtons;
 	private Transform m_t;
 
 	void Awake() {
 		m_t = transform;
-		m_codeButtons = new List<WaveCodeButton>();
+		m_codeButtons = new List<CodeButton>();
 	}
 
 	override public IEnumerator PlayInteraction () {
@@ -37,8 +37,8 @@ public class CodeInteraction : InteractionBase {
 			button.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 
 			// Indexing with i assumes the list was empty on entry, which Disengage ensures.
-			// codeButtonObj must carry WaveCodeButton.
-			m_codeButtons.Add(button.GetComponent<WaveCodeButton>());
+			// codeButtonObj must carry CodeButton.
+			m_codeButtons.Add(button.GetComponent<CodeButton>());
 			// Speeds 1, 1.1, 1.2 and 1.3, so the buttons don't animate in lockstep.
 			m_codeButtons[i].animSpeed = 1f + ((float)i/(float)NUM_BUTTONS) * 0.4f;
 			
@@ -50,7 +50,7 @@ public class CodeInteraction : InteractionBase {
 	}
 	
 	public override bool Disengage() {
-		foreach(WaveCodeButton waveButton in m_codeButtons) {
+		foreach(CodeButton waveButton in m_codeButtons) {
 			// Buttons shrink and destroy themselves; the list is cleared at once.
 			waveButton.Hide(true);
 		}
@@ -64,7 +64,10 @@ public class CodeInteraction : InteractionBase {
 	}
 	
 	public bool CheckCode() {
-		// With no buttons the loop is empty and the code counts as complete.
+		// With no buttons there is no code entered, so an empty row is never complete.
+		if(m_codeButtons.Count == 0)
+			return false;
+		
 		for(int i=0; i<m_codeButtons.Count; i++) {
 			if(!m_codeButtons[i].passwordComplete) {
 				return false;

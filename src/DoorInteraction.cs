@@ -37,6 +37,7 @@ public class DoorInteraction : InteractionBase {
 		
 		//Move to Position
 		Debug.Log("DoorInteraction - Moving player");
+		Singleton<DonePlayerMovement>.Instance.SetDestinationPos(posTargetObject.position);
 		// The alley collider is switched off and the door moves to IgnorePlayerCollision, so
 		// neither blocks the walk to posTargetObject.
 		alleyColliderObj.SetActive(false);
@@ -208,6 +209,8 @@ public class DoorInteraction : InteractionBase {
 		keyAnim.SetTrigger("CloseShutter");
 		yield return new WaitForSeconds(0.5f);
 		faceSequence.Reset();
+		// The next attempt's face plays its intro once before looping again.
+		faceSequence.loop = false;
 		// Clears the triggers so a pending Unlock or CloseShutter cannot fire on the next attempt.
 		keyAnim.ResetTrigger("Unlock");
 		keyAnim.ResetTrigger("CloseShutter");
