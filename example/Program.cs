@@ -136,8 +136,8 @@ public static class Game {
 		if(!go)
 			return "No such object\n";
 		Transform t = go.transform;
-		StringBuilder text = new StringBuilder(string.Format(CultureInfo.InvariantCulture, "{0}: {1}, position {2}, y {3:0.#}, scale {4}\n",
-			go.name, go.activeInHierarchy ? "active" : "inactive", t.position, t.rotation.eulerAngles.y, t.localScale));
+		StringBuilder text = new StringBuilder(string.Format(CultureInfo.InvariantCulture, "{0}: {1}, layer {2}, position {3}, y {4:0.#}, scale {5}\n",
+			go.name, go.activeInHierarchy ? "active" : "inactive", go.layer, t.position, t.rotation.eulerAngles.y, t.localScale));
 		foreach(Component component in go.GetComponents<Component>()) {
 			if(component is Transform)
 				continue;
