@@ -24,7 +24,6 @@ namespace UnityEngine {
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return From(a.n + b.n); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return From(a.n - b.n); }
 		public static Vector3 operator *(Vector3 a, float d) { return From(a.n * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return From(a.n * d); }
 
 		public static float Distance(Vector3 a, Vector3 b) {
 			return N.Vector3.Distance(a.n, b.n);
