@@ -50,9 +50,9 @@ public class CodeInteraction : InteractionBase {
 	}
 	
 	public override bool Disengage() {
-		foreach(CodeButton waveButton in m_codeButtons) {
+		foreach(CodeButton codeButton in m_codeButtons) {
 			// Buttons shrink and destroy themselves; the list is cleared at once.
-			waveButton.Hide(true);
+			codeButton.Hide(true);
 		}
 		
 		m_codeButtons.Clear();
