@@ -27,20 +27,20 @@ public class CodeInteraction : InteractionBase {
 		playingInteraction = true;
 		
 		//Onscreen code buttons
-		float totalWidth = buttonSpacing * ((float)NUM_BUTTONS-1f);
+		float totalWidth = buttonSpacing * (NUM_BUTTONS-1f);
 		float startingX = totalWidth/-2f;
         for(int i=0; i < NUM_BUTTONS; i++)
 		{
 			GameObject button = Instantiate(codeButtonObj) as GameObject;
 			button.transform.parent = m_t;
-			button.transform.localPosition = new Vector3(startingX + (float)i * buttonSpacing, 0f, 0f);
+			button.transform.localPosition = new Vector3(startingX + i * buttonSpacing, 0f, 0f);
 			button.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 
 			// Indexing with i assumes the list was empty on entry, which Disengage ensures.
 			// codeButtonObj must carry CodeButton.
 			m_codeButtons.Add(button.GetComponent<CodeButton>());
 			// Speeds 1, 1.1, 1.2 and 1.3, so the buttons don't animate in lockstep.
-			m_codeButtons[i].animSpeed = 1f + ((float)i/(float)NUM_BUTTONS) * 0.4f;
+			m_codeButtons[i].animSpeed = 1f + ((float)i/NUM_BUTTONS) * 0.4f;
 			
 			m_codeButtons[i].parentInteraction = this;
 			
