@@ -34,21 +34,21 @@ public class Starfield : MonoBehaviour {
             gridZ = gz;
             
             int index = 0;
-            // The outer loop walks Z cells and the inner loop X cells; ox and oz map them back.
-            for (int x = gridZ - 1; x <= gridZ + 1; x++) {
+            // The outer loop walks Z cells and the inner loop X cells.
+            for (int z = gridZ - 1; z <= gridZ + 1; z++) {
                 for (int y = gridY - 1; y <= gridY + 1; y++) {
-                    for (int z = gridX - 1; z <= gridX + 1; z++) {
+                    for (int x = gridX - 1; x <= gridX + 1; x++) {
                         // The seed depends only on the cell, so revisiting a cell recreates its
-                        // stars; x=1, y=2, z=3 seeds 123.
-                        int gridHash = x * 100 + y * 10 + z;
+                        // stars; z=1, y=2, x=3 seeds 123.
+                        int gridHash = z * 100 + y * 10 + x;
                         System.Random random = new System.Random(gridHash);
                         
                         for (int n = 0; n < starsMax; n++) {
                             // The order of the random calls fixes each star, so reordering them
                             // changes every cell's pattern.
-                            float ox = z * gridSize + ((float)random.NextDouble() - 0.5f) * gridSize;
+                            float ox = x * gridSize + ((float)random.NextDouble() - 0.5f) * gridSize;
                             float oy = y * gridSize + ((float)random.NextDouble() - 0.5f) * gridSize;
-                            float oz = x * gridSize + ((float)random.NextDouble() - 0.5f) * gridSize;
+                            float oz = z * gridSize + ((float)random.NextDouble() - 0.5f) * gridSize;
                             float star = (float)random.NextDouble();
                             points[index].position = new Vector3(ox, oy, oz);
                             points[index].color = new Color(star, star, star, 1);
