@@ -81,10 +81,7 @@ public class DonePlayerMovement : Singleton<DonePlayerMovement>
 	/// </summary>
 	void FixedUpdate ()
 	{
-		float h = m_movementDir.x;	// Store the value of Input.GetAxis("Horizontal").
-        float v = m_movementDir.z;	// Store the value of Input.GetAxis("Vertical").
-
-		MovementManagement (h, v); // Call the movement manager.
+		MovementManagement (m_movementDir.x, m_movementDir.z); // Call the movement manager.
 	}
 	
 	void OnDrawGizmos()
