@@ -46,7 +46,7 @@ public class CameraController : Singleton<CameraController> {
 		// The clip's own speed is eased toward 0, so only the time set below moves the camera.
 		cameraAnimation[m_animName].speed = Mathf.SmoothDamp(cameraAnimation[m_animName].speed, m_targetAnimSpeed, ref m_targetAnimSpeedVel, 0.5f);
 		
-		// The smoothing time itself eases toward m_smoothTime. This is 0.8 s normally and 0.02 s
+		// The smoothing time itself eases toward m_smoothTime, over 0.8 s normally and 0.02 s
 		// after MoveToFrame, so switching modes doesn't jump in responsiveness.
 		m_smoothedSmoothTime = Mathf.SmoothDamp(m_smoothedSmoothTime, m_smoothTime, ref m_smoothedSmoothVel, m_smoothedSmoothSmoothTime);
 		
