@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Each test builds the example's scene, runs its first frame and plays the job with the start's own commands.
+/// Each test builds the example's scene, runs its first frame and plays one part of it with the start's own commands.
 /// </summary>
 public class GameTests {
 	private StringWriter m_log = new StringWriter();
